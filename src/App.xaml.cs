@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace GALDARA.NetworkDrivesManager
+{
+    public partial class App : Application
+    {
+    }
+}
