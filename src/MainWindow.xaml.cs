@@ -45,7 +45,7 @@ public partial class MainWindow : Window
                             var file_name_no_extension = file_name.Remove(file_name.Length - 1);
 
                             // retrieve key file: next to the program first, then in the root of each drive
-                            for (char drive_letter = 'a'; drive_letter < 'z'; drive_letter++)
+                            for (char drive_letter = 'a'; drive_letter <= 'z'; drive_letter++)
                             {
                                 try
                                 {
@@ -153,6 +153,8 @@ public partial class MainWindow : Window
                     this.UCCurrentMachine002.LBvoci.Items.Add(XD);
                 } 
             }
+            // The same drives can be activated and deactivated in the grid below the list.
+            this.UCCurrentMachine002.UCcurrentmachine001.DGmain001.ItemsSource = reverseconn;
             // Switches to the Current machine tab.
             this.TCMaintc001.SelectedIndex = 1;
         }
