@@ -44,6 +44,9 @@ public partial class MainWindow : Window
                             // key file looked for is "USER1.XMLkey".
                             var file_name_no_extension = file_name.Remove(file_name.Length - 1);
 
+                            // The last error of a key file that fails is reported when no key file loads
+                            // the profile.
+                            Exception load_error = null;
                             // retrieve key file: next to the program first, then in the root of each drive
                             for (char drive_letter = 'a'; drive_letter <= 'z'; drive_letter++)
                             {
@@ -101,13 +104,19 @@ public partial class MainWindow : Window
                                             this.LBMain001.Items.Add(USUARIO);
                                             // Stops at the first key that loads, so each profile
                                             // is listed once.
+                                            load_error = null;
                                             break;
                                         }
                                     }
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
+                                    load_error = ex;
                                 }
+                            }
+                            if (load_error != null)
+                            {
+                                throw load_error;
                             }
                         }
                     }

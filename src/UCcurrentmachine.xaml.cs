@@ -26,7 +26,10 @@ namespace GALDARA.NetworkDrivesManager
                     + " /user:" + QuoteArgument(selected.Username)
                     + " " + QuoteArgument(selected.Password);
                 // The UI thread is blocked until net.exe exits.
-                Process.Start("net.exe", arguments).WaitForExit();
+                using (Process net = Process.Start("net.exe", arguments))
+                {
+                    net.WaitForExit();
+                }
             }
             catch (Exception ex)
             {
@@ -42,7 +45,10 @@ namespace GALDARA.NetworkDrivesManager
                 // /YES answers net's confirmation prompt, so the process doesn't wait for input
                 // while WaitForExit blocks.
                 string arguments = "USE " + QuoteArgument(selected.Lettera) + " /DELETE /YES";
-                Process.Start("net.exe", arguments).WaitForExit();
+                using (Process net = Process.Start("net.exe", arguments))
+                {
+                    net.WaitForExit();
+                }
             }
             catch (Exception ex)
             {
