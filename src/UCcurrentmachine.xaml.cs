@@ -37,7 +37,7 @@ namespace GALDARA.NetworkDrivesManager
             }
         }
 
-        private void BTNDEActivateDrice_CLICK(object sender, RoutedEventArgs e)
+        private void BTNDEActivateDrive_CLICK(object sender, RoutedEventArgs e)
         {
             try
             {
