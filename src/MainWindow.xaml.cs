@@ -42,7 +42,7 @@ public partial class MainWindow : Window
                         {
                             // Drops the last character: "USER1.XMLC" becomes "USER1.XML", so the
                             // key file looked for is "USER1.XMLkey".
-                            var file_name_no_extension = file_name.Remove(file_name.Length - 1);
+                            var key_file_prefix = file_name.Remove(file_name.Length - 1);
 
                             // The last error of a key file that fails is reported when no key file loads
                             // the profile.
@@ -57,15 +57,15 @@ public partial class MainWindow : Window
                                     // any drive root.
                                     if (drive_letter == 'a')
                                     {
-                                        keyfileinfo = new FileInfo(System.Windows.Forms.Application.StartupPath + "\\" + file_name_no_extension + "key");
+                                        keyfileinfo = new FileInfo(System.Windows.Forms.Application.StartupPath + "\\" + key_file_prefix + "key");
                                         if (!keyfileinfo.Exists)
                                         {
-                                            keyfileinfo = new FileInfo(drive_letter + ":\\" + file_name_no_extension + "key");
+                                            keyfileinfo = new FileInfo(drive_letter + ":\\" + key_file_prefix + "key");
                                         }
                                     }
                                     else
                                     {
-                                        keyfileinfo = new FileInfo(drive_letter + ":\\" + file_name_no_extension + "key");
+                                        keyfileinfo = new FileInfo(drive_letter + ":\\" + key_file_prefix + "key");
                                     }
 
                                     if (keyfileinfo.Exists)
@@ -143,13 +143,13 @@ public partial class MainWindow : Window
             StackPanel T = (StackPanel)((System.Windows.Controls.Button)sender).Parent;
             UCs.UCutente XC = (UCs.UCutente)T.Parent;
 
-            ObservableCollection<connection> reverseconn = new ObservableCollection<connection>();
+            ObservableCollection<connection> user_connections = new ObservableCollection<connection>();
             foreach (connection c in XC.user_data.connessioni )
             {
-                reverseconn.Add(c);
+                user_connections.Add(c);
             }
 
-            foreach (connection c in reverseconn)
+            foreach (connection c in user_connections)
             {
                 // Only network drive entries are shown.
                 if (c.Tipoconnessione == TipoConnessione.NetworkDrive) 
@@ -163,7 +163,7 @@ public partial class MainWindow : Window
                 } 
             }
             // The same drives can be activated and deactivated in the grid below the list.
-            this.UCCurrentMachine002.UCcurrentmachine001.DGmain001.ItemsSource = reverseconn;
+            this.UCCurrentMachine002.UCcurrentmachine001.DGmain001.ItemsSource = user_connections;
             // Switches to the Current machine tab.
             this.TCMaintc001.SelectedIndex = 1;
         }
