@@ -140,11 +140,11 @@ public partial class MainWindow : Window
         {
             // Depends on the button sitting in a StackPanel inside a UCutente; any other layout
             // fails the cast.
-            StackPanel T = (StackPanel)((System.Windows.Controls.Button)sender).Parent;
-            UCs.UCutente XC = (UCs.UCutente)T.Parent;
+            StackPanel button_panel = (StackPanel)((System.Windows.Controls.Button)sender).Parent;
+            UCs.UCutente user_control = (UCs.UCutente)button_panel.Parent;
 
             ObservableCollection<connection> user_connections = new ObservableCollection<connection>();
-            foreach (connection c in XC.user_data.connessioni )
+            foreach (connection c in user_control.user_data.connessioni )
             {
                 user_connections.Add(c);
             }
@@ -154,12 +154,12 @@ public partial class MainWindow : Window
                 // Only network drive entries are shown.
                 if (c.Tipoconnessione == TipoConnessione.NetworkDrive) 
                 {
-                    UCs.UCdrivemap XD = new UCs.UCdrivemap(c);
-                    XD.LABELdrive.Content = c.Lettera;
-                    XD.LABELnetworkpath.Content = c.Percorso;
-                    XD.LABELuser.Content = c.Username;
+                    UCs.UCdrivemap drive_control = new UCs.UCdrivemap(c);
+                    drive_control.LABELdrive.Content = c.Lettera;
+                    drive_control.LABELnetworkpath.Content = c.Percorso;
+                    drive_control.LABELuser.Content = c.Username;
                     // Items are appended without clearing, so clicking again adds duplicates.
-                    this.UCCurrentMachine002.LBvoci.Items.Add(XD);
+                    this.UCCurrentMachine002.LBvoci.Items.Add(drive_control);
                 } 
             }
             // The same drives can be activated and deactivated in the grid below the list.
@@ -196,10 +196,10 @@ public partial class MainWindow : Window
     {
         try
         {
-            StackPanel T = (StackPanel)((System.Windows.Controls.Button)sender).Parent;
-            UCs.UCutente XC = (UCs.UCutente)T.Parent;
+            StackPanel button_panel = (StackPanel)((System.Windows.Controls.Button)sender).Parent;
+            UCs.UCutente user_control = (UCs.UCutente)button_panel.Parent;
 
-            var wfnewutente = new UCs.WFnewutente(XC.user_data);
+            var wfnewutente = new UCs.WFnewutente(user_control.user_data);
             wfnewutente.Show();
         }
         catch (Exception ex)

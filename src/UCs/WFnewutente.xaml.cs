@@ -28,13 +28,13 @@ public partial class WFnewutente : Window
         this.TBusername.Text = ud.UserName;
         foreach (connection c in ud.connessioni)
         {
-            UCnewmappeddrive XD = new UCnewmappeddrive();
-            XD.TBdrive.Text = c.Lettera;
-            XD.TBpath.Text = c.Percorso;
-            XD.TBuser.Text = c.Username;
-            XD.TBpassword.Password = c.Password;
-            XD.CHKsavesetting.IsChecked = true;
-            this.LBdrives.Items.Add(XD);
+            UCnewmappeddrive drive_control = new UCnewmappeddrive();
+            drive_control.TBdrive.Text = c.Lettera;
+            drive_control.TBpath.Text = c.Percorso;
+            drive_control.TBuser.Text = c.Username;
+            drive_control.TBpassword.Password = c.Password;
+            drive_control.CHKsavesetting.IsChecked = true;
+            this.LBdrives.Items.Add(drive_control);
         }
     }
 
@@ -50,16 +50,16 @@ public partial class WFnewutente : Window
             this.user_data.UserName = this.TBusername.Text;
             // Only the rows whose "Save setting" is ticked are kept.
             this.user_data.connessioni = new List<connection>();
-            foreach (UCnewmappeddrive XD in this.LBdrives.Items)
+            foreach (UCnewmappeddrive drive_control in this.LBdrives.Items)
             {
-                if (XD.CHKsavesetting.IsChecked == true)
+                if (drive_control.CHKsavesetting.IsChecked == true)
                 {
                     connection c = new connection();
                     c.Tipoconnessione = TipoConnessione.NetworkDrive;
-                    c.Lettera = XD.TBdrive.Text;
-                    c.Percorso = XD.TBpath.Text;
-                    c.Username = XD.TBuser.Text;
-                    c.Password = XD.TBpassword.Password;
+                    c.Lettera = drive_control.TBdrive.Text;
+                    c.Percorso = drive_control.TBpath.Text;
+                    c.Username = drive_control.TBuser.Text;
+                    c.Password = drive_control.TBpassword.Password;
                     this.user_data.connessioni.Add(c);
                 }
             }
